@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ScoreComponent : MonoBehaviour
+{
+    public int Score;
+}
