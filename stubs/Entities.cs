@@ -8,7 +8,6 @@ using UnityEngine;
 
 namespace Unity.Entities
 {
-    [AttributeUsage(AttributeTargets.Field)]
     public class InjectAttribute : Attribute { }
 
     public class ComponentArray<T> where T : Component

@@ -112,8 +112,8 @@ namespace UnityEngine
 
     public class Animator : Component
     {
-        public readonly Dictionary<string, bool> Bools = new Dictionary<string, bool>();
-        public void SetBool(string name, bool value) => Bools[name] = value;
+        /// <summary>No animation is played by this stand-in.</summary>
+        public void SetBool(string name, bool value) { }
     }
 
     public class AudioSource : Component
