@@ -113,12 +113,13 @@ public class JobTests
         Wait(30);
         Assert.Equal(0, scene.State.GameState);
         Assert.False(a.gameObject.GetComponent<SpriteRenderer>().enabled);
-        Assert.InRange(a.FreezeTime, 98f, 99f);
         Assert.Equal(new Vector3(0, 1, 0), a.transform.position);
         Assert.Equal(new Vector3(0, 1, 0), Effect("GreenFeather").transform.position);
         Assert.Equal(new Vector3(0, -4, 0), scene.Knife.transform.position);
         Assert.False(KnifeInput.Sent);
         Assert.Contains("game over!", Debug.Lines);
+        Wait(6000);
+        Assert.Equal(new Vector3(0, 1, 0), a.transform.position);
     }
 
     [Fact]
