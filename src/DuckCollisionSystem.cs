@@ -50,8 +50,8 @@ public class DuckCollisionSystem : ComponentSystem
                 // A hit is any centre distance under 0.6, ignoring z.
                 if (Vector2.Distance(ducks.Transforms[i].position, knife.Transforms[j].position) < hitBoxRadius)
                 {
-                    // An endless freeze keeps the hit duck still until the restart resets
-                    // FreezeTime to 0.
+                    // Infinity keeps the hit duck frozen until the restart resets FreezeTime to
+                    // 0.
                     ducks.DuckComponents[i].FreezeTime = float.PositiveInfinity;
                     ducks.Sprites[i].enabled = false;
 

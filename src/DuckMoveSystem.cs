@@ -102,8 +102,8 @@ public class DuckMoveSystem : ComponentSystem
                 ducks.DuckComponents[i].Speed = 5 + Random.Range(-1f, 1f);
             }
 
-            // FreezeTime also holds a hit duck still: the collision system sets it to infinity, and
-            // the restart clears it.
+            // FreezeTime also holds a hit duck still: the collision system sets it to infinity, and the
+            // restart clears it.
             if (ducks.DuckComponents[i].FreezeTime > 0)
             {
         //stop to show shot highlight
