@@ -161,7 +161,7 @@ public class DuckMoveSystem : ComponentSystem
                     // Exact equality holds because MoveTowards lands exactly on the target once
                     // within one step.
                     if (ducks.Transforms[i].position.Equals(ducks.DuckComponents[i].Target)
-                        && ( -3f <= ducks.Transforms[i].position.x &&  ducks.Transforms[i].position.x <= 3f))
+                        && ( -rightBound <= ducks.Transforms[i].position.x &&  ducks.Transforms[i].position.x <= rightBound))
                     {
                         ducks.DuckComponents[i].InTrack = true;
                     }
