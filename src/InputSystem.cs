@@ -6,14 +6,14 @@ public class InputSystem : ComponentSystem
     private float pitchVar = 0.1f, pitch = 1;
     private float volumeVar = 0.1f, volume = 0.2f;
 
-    private struct Data
+    private struct Knife
     {
         public readonly int Length;
         public ComponentArray<InputComponent> InputComponents;
         public ComponentArray<AudioSource> Sources;
     }
 
-    [Inject] private Data d;
+    [Inject] private Knife knife;
 
     private struct GameState
     {
@@ -26,7 +26,7 @@ public class InputSystem : ComponentSystem
     private struct Pause
     {
         public readonly int Length;
-        public ComponentArray<PauseMenuUIComponent> PauseMenuComponent;
+        public ComponentArray<PauseMenuUIComponent> PauseMenuUIComponents;
     }
 
     [Inject] private Pause pause;
@@ -34,24 +34,24 @@ public class InputSystem : ComponentSystem
     protected override void OnUpdate()
     {
         // Reads pause menu index 0 without a length check, so a PauseMenuUIComponent must exist.
-        if (Input.GetButtonDown("Fire1") && !pause.PauseMenuComponent[0].Paused)
+        if (Input.GetButtonDown("Fire1") && !pause.PauseMenuUIComponents[0].Paused)
         {
             for (int j = 0; j < gs.Length; j++)
             {
                 if(gs.GameStateComponents[j].GameState == 1)
                 {
-                    for (int i = 0; i < d.Length; i++)
+                    for (int i = 0; i < knife.Length; i++)
                     {
                         // The throw sound plays only when a knife is launched, not on clicks while
                         // it is already flying.
-                        if (!d.InputComponents[i].Sent)
+                        if (!knife.InputComponents[i].Sent)
                         {
-                            AudioSource source = d.Sources[i];
+                            AudioSource source = knife.Sources[i];
                             source.volume = volume * (1 + Random.Range(-volumeVar / 2, volumeVar / 2));
                             source.pitch = pitch * (1 + Random.Range(-pitchVar / 2, pitchVar / 2));
                             source.Play();
                         }
-                        d.InputComponents[i].Sent = true;
+                        knife.InputComponents[i].Sent = true;
                     }
                 }else if(gs.GameStateComponents[j].GameState == 2)
                 {
