@@ -5,21 +5,21 @@ using TMPro;
 
 public class ScoreUpdateSystem : ComponentSystem
 {
-    private struct Filter
+    private struct ScoreTexts
     {
        public readonly int Length;
        public ComponentArray<TextMeshProUGUI> Texts;
        public ComponentArray<ScoreComponent> ScoreComponents;
     }
 
-    [Inject] private Filter text;
+    [Inject] private ScoreTexts scoreTexts;
 
     protected override void OnUpdate()
     {
-        for (int i = 0; i < text.Length; i++)
+        for (int i = 0; i < scoreTexts.Length; i++)
         {
             // Each text shows the score component on the same entity.
-            text.Texts[i].text = text.ScoreComponents[i].Score.ToString();
+            scoreTexts.Texts[i].text = scoreTexts.ScoreComponents[i].Score.ToString();
         }
     }
 }
