@@ -52,7 +52,7 @@ public class DuckMoveSystem : ComponentSystem
 
         // Score seen by the lane logic this frame; it is read after any reset, so it is 0 on a
         // restart frame.
-        int s = 0;
+        int currentScore = 0;
         //reset
         for (int i = 0; i < score.Length; i++)
         {
@@ -90,7 +90,7 @@ public class DuckMoveSystem : ComponentSystem
                     gs.GameStateComponents[j].GameState = 1;
                 }
             }
-            s = score.ScoreComponents[i].Score;
+            currentScore = score.ScoreComponents[i].Score;
         }
 
         for (int i = 0; i < ducks.Length; i++)
@@ -128,7 +128,7 @@ public class DuckMoveSystem : ComponentSystem
                         RandomChangeSpeed(chance, i);
                     }
                 }
-                else if (ducks.DuckComponents[i].JoinValue <= s)	//reached target score to move to track
+                else if (ducks.DuckComponents[i].JoinValue <= currentScore)	//reached target score to move to track
                 {
                     // One-time setup when the duck starts heading to its lane: animation, quack
                     // and full speed.
